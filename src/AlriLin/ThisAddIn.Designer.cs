@@ -1,0 +1,104 @@
+using Microsoft.Office.Core;
+using Microsoft.Office.Tools.Outlook;
+using Microsoft.Office.Tools.Ribbon;
+using System;
+using System.Windows.Forms;
+using Outlook = Microsoft.Office.Interop.Outlook;
+using Office = Microsoft.Office.Core;
+namespace AlriLin
+{
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+    [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.VisualStudio.Tools.Office.ProgrammingModel.dll", "12.0.0.0")]
+    internal sealed partial class Globals
+    {
+        
+        #region static Globals
+        internal static ThisAddIn ThisAddIn
+        {
+            get
+            {
+                return _ThisAddIn;
+            }
+            set
+            {
+                if ((_ThisAddIn == null))
+                {
+                    _ThisAddIn = value;
+                }
+                else
+                {
+                    throw new System.NotSupportedException();
+                }
+            }
+        }
+        
+        internal static Factory Factory
+        {
+            get
+            {
+                return _factory;
+            }
+            set
+            {
+                if ((_factory == null))
+                {
+                    _factory = value;
+                }
+                else
+                {
+                    throw new System.NotSupportedException();
+                }
+            }
+        }
+        private static ThisRibbonCollection _ThisRibbonCollection;
+        
+        internal static ThisRibbonCollection Ribbons
+        {
+            get
+            {
+                if ((_ThisRibbonCollection == null))
+                {
+                    _ThisRibbonCollection = new ThisRibbonCollection(((Microsoft.Office.Tools.Factory)_factory).GetRibbonFactory());
+                }
+                return _ThisRibbonCollection;
+            }
+        }
+        private Globals()
+        {
+        }
+        internal static ThisFormRegionCollection FormRegions
+        {
+            get
+            {
+                if ((_ThisFormRegionCollection == null))
+                {
+                    _ThisFormRegionCollection = new ThisFormRegionCollection(ThisAddIn.GetFormRegions());
+                }
+                return _ThisFormRegionCollection;
+            }
+        }
+        #endregion
+    }
+    
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+    [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.VisualStudio.Tools.Office.ProgrammingModel.dll", "12.0.0.0")]
+    internal sealed partial class ThisRibbonCollection : Microsoft.Office.Tools.Ribbon.RibbonCollectionBase
+    {
+        
+        internal ThisRibbonCollection this[Outlook.Inspector inspector]
+        {
+            get
+            {
+                return this.GetRibbonContextCollection<ThisRibbonCollection>(inspector);
+            }
+        }
+        
+        internal ThisRibbonCollection this[Outlook.Explorer explorer]
+        {
+            get
+            {
+                return this.GetRibbonContextCollection<ThisRibbonCollection>(explorer);
+            }
+        }
+    }
+}
