@@ -213,6 +213,7 @@ namespace AlriLin
         private Office.IRibbonUI ribbon;
         private int m_currIsVisibleCalledNum;
         private string m_SelectedPhoneNumberFromEmail;
+        private ThisAddIn m_thisAddinRef;
 
         public BTBCOLItemCtxMenu(ThisAddIn thisAddinRef)
         {

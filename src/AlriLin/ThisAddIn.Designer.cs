@@ -13,6 +13,10 @@ namespace AlriLin
     {
         
         #region static Globals
+        private static ThisAddIn _ThisAddIn;
+        private static Factory _factory;
+        private static ThisFormRegionCollection _ThisFormRegionCollection;
+
         internal static ThisAddIn ThisAddIn
         {
             get
@@ -84,6 +88,10 @@ namespace AlriLin
     [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.VisualStudio.Tools.Office.ProgrammingModel.dll", "12.0.0.0")]
     internal sealed partial class ThisRibbonCollection : Microsoft.Office.Tools.Ribbon.RibbonCollectionBase
     {
+        internal ThisRibbonCollection(Microsoft.Office.Tools.Ribbon.RibbonFactory factory) :
+                base(factory)
+        {
+        }
         
         internal ThisRibbonCollection this[Outlook.Inspector inspector]
         {
@@ -99,6 +107,16 @@ namespace AlriLin
             {
                 return this.GetRibbonContextCollection<ThisRibbonCollection>(explorer);
             }
+        }
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+    [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.VisualStudio.Tools.Office.ProgrammingModel.dll", "12.0.0.0")]
+    internal sealed partial class ThisFormRegionCollection : Microsoft.Office.Tools.Outlook.FormRegionCollectionBase
+    {
+        public ThisFormRegionCollection(System.Collections.Generic.IList<Microsoft.Office.Tools.Outlook.IFormRegion> list) :
+                base(list)
+        {
         }
     }
 }

@@ -24,6 +24,47 @@ namespace AlriLin
 
         static public IntPtr m_OutlookMainHwnd = IntPtr.Zero;
 
+        static public bool bOutlook2007 = false;
+        static public bool bOutlook2010 = false;
+        static public bool bOutlook2013 = false;
+        static public bool bOutlook2016 = false;
+
+        private static CommunicatorApi.BTBCAPI oMELMEFENApi = null;
+        private System.Data.DataTable dtCurrentSelectedObjects;
+        private System.Data.DataTable dtCurrentSelectedMELMEFENContacts;
+        private List<string> m_curretnSelectedPhoneNumberList;
+        private Dictionary<string, ContactItem> m_OutlookContactsCache;
+        private string oContactItemDeleted = "";
+
+        private bool bChatEnabled;
+        private bool bCallFromComputerEnabled;
+        private bool bCallFromPhoneEnabled;
+        private bool bVideoCallEnabled;
+        private bool bcanContactTOIM = false;
+        private bool bShareEnabled;
+        private bool bVisible;
+
+        private BTBCOLItemCtxMenu m_itemCtxMenu;
+        private bool bStartUpCompleted = false;
+        private System.Timers.Timer m_startupCompleted;
+        private MessageHandler messageHandler;
+        private string m_addinRegRoot = string.Empty;
+
+        private const int WM_COPYDATA = 0x004A;
+        private const int WM_NCDESTROY = 0x0082;
+
+        [StructLayout(LayoutKind.Sequential)]
+        private struct COPYDATASTRUCT
+        {
+            public IntPtr dwData;
+            public int cbData;
+            [MarshalAs(UnmanagedType.LPStr)]
+            public string lpData;
+        }
+
+        [DllImport("user32.dll")]
+        private static extern bool IsWindow(IntPtr hWnd);
+
         public CommunicatorApi.BTBCAPI  melmefenApi
         {
             get { return oMELMEFENApi; }
@@ -139,6 +180,14 @@ namespace AlriLin
             initAddIn();
 
             
+        }
+
+        private void initAddIn()
+        {
+        }
+
+        private void ThisAddIn_Shutdown(object sender, System.EventArgs e)
+        {
         }
         
         private void refreshSessionCapabilities()
@@ -308,7 +357,7 @@ namespace AlriLin
                  return;
                  
             messageHandler.AssignHandle(m_OutlookMainHwnd);
-            Log.logMsg(BTBCOLLogLevel.BTBCOL_VINFO, "searchMainWindowAndHook Found " + strOutLookWindowName + "  | Handle " +(IntPtr)m_OutlookMainHwnd);
+            Log.logMsg(BTBCOLLogLevel.BTBCOL_INFO, "searchMainWindowAndHook Found " + strOutLookWindowName + "  | Handle " +(IntPtr)m_OutlookMainHwnd);
 
             string strRegRoot;
             strRegRoot = m_addinRegRoot + "\\olwnd";
@@ -1235,6 +1284,7 @@ namespace AlriLin
 
         internal partial class MessageHandler : NativeWindow
         {
+            private ThisAddIn m_handerClass;
 
             public void setHandler(ThisAddIn tmpObj)
             {
