@@ -515,7 +515,7 @@ namespace AlriLin
             }
 
         }
-        private void shareBtn_Click(Office.CommandBarButton Ctrl)
+        public void shareBtn_Click(Office.IRibbonControl control)
         {
             bool isPhoneNumber = false;
             string contacts = m_thisAddinRef.getSelectedItems(m_thisAddinRef.dtCurMelmefen, out isPhoneNumber);

@@ -44,6 +44,8 @@ namespace AlriLin
         private bool bShareEnabled;
         private bool bVisible;
 
+        private Outlook.Explorer oCurrentExplorer;
+        private Outlook.Items oContactItems;
         private BTBCOLItemCtxMenu m_itemCtxMenu;
         private bool bStartUpCompleted = false;
         private System.Timers.Timer m_startupCompleted;
@@ -184,10 +186,45 @@ namespace AlriLin
 
         private void initAddIn()
         {
+            Log.logMsg(BTBCOLLogLevel.BTBCOL_TRACE, " initAddIn starting ");
+            dtCurrentSelectedObjects = new System.Data.DataTable();
+            dtCurrentSelectedObjects.Columns.Add("object", typeof(Object));
+            dtCurrentSelectedMELMEFENContacts = new System.Data.DataTable();
+            DataColumn emailColumn = dtCurrentSelectedMELMEFENContacts.Columns.Add("email", typeof(String));
+            dtCurrentSelectedMELMEFENContacts.PrimaryKey = new DataColumn[] { emailColumn };
+            m_curretnSelectedPhoneNumberList = new List<string>();
+            m_OutlookContactsCache = new Dictionary<string, ContactItem>();
+
+            oCurrentExplorer = Application.ActiveExplorer();
+            oCurrentExplorer.SelectionChange += new ExplorerEvents_10_SelectionChangeEventHandler(oCurrentExplorer_SelectionChange);
+            oCurrentExplorer.SelectionChange += new ExplorerEvents_10_SelectionChangeEventHandler(CurrentExplorer_SelectionEvent);
+            oCurrentExplorer.FolderSwitch += new ExplorerEvents_10_FolderSwitchEventHandler(CurrentExplorer_Event);
+
+            Outlook.MAPIFolder oContactsFolder = oCurrentExplorer.Session.GetDefaultFolder(OlDefaultFolders.olFolderContacts);
+            oContactItems = oContactsFolder.Items;
+            oContactItems.ItemAdd += new ItemsEvents_ItemAddEventHandler(oContactItems_ItemAdd);
+            oContactItems.ItemChange += new ItemsEvents_ItemChangeEventHandler(oContactItems_ItemChange);
+            oContactItems.ItemRemove += new ItemsEvents_ItemRemoveEventHandler(oContactItems_ItemRemove);
+            oContactsFolder.BeforeItemMove += new MAPIFolderEvents_12_BeforeItemMoveEventHandler(oContactsFolder_BeforeItemMove);
+
+            messageHandler = new MessageHandler();
+            messageHandler.setHandler(this);
+
+            m_startupCompleted = new System.Timers.Timer(1000);
+            m_startupCompleted.Elapsed += new ElapsedEventHandler(m_startupCompleted_Elapsed);
+            m_startupCompleted.Start();
+            Log.logMsg(BTBCOLLogLevel.BTBCOL_TRACE, " initAddIn done ");
         }
 
         private void ThisAddIn_Shutdown(object sender, System.EventArgs e)
         {
+            Log.logMsg(BTBCOLLogLevel.BTBCOL_TRACE, " ThisAddIn_Shutdown ");
+            m_startupCompleted.Stop();
+            if (oMELMEFENApi != null)
+            {
+                oMELMEFENApi.Release();
+                oMELMEFENApi = null;
+            }
         }
         
         private void refreshSessionCapabilities()

@@ -1,0 +1,77 @@
+using System;
+using Xunit;
+
+public class Outlook2016 : IDisposable
+{
+    public OutlookHost Host = OutlookHosts.Start("16", "session 255", "amorgan@mail.example 1001 45", "staylor@mail.example 1002 39");
+    public string Started;
+
+    public Outlook2016()
+    {
+        Host.Run("contact Alex Morgan | email=amorgan@mail.example | im=amorgan@mail.example | business=+1 555 0100",
+                 "contact Sam Taylor | email=staylor@mail.example | im=staylor@mail.example | home=+1 555 0200",
+                 "mail Chris Lee | ex=/o=DorlaVex/cn=clee",
+                 "exchangeuser Chris Lee | ex=/o=DorlaVex/cn=clee | smtp=clee@mail.example");
+        Started = Host.Run("start", "wait 1.5");
+    }
+
+    public void Dispose()
+    {
+        Host.Run("quit");
+    }
+}
+
+public class Outlook2016Tests : IClassFixture<Outlook2016>
+{
+    private OutlookHost m_host;
+    private string m_started;
+
+    public Outlook2016Tests(Outlook2016 outlook)
+    {
+        m_host = outlook.Host;
+        m_started = outlook.Started;
+    }
+
+    [Fact]
+    public void TheVersionReadAtStartupGivesTheRibbonXml()
+    {
+        Assert.Contains("Outlook 16 started; the add-in adds to ContextMenuContactItem, ContextMenuMailItem", m_started);
+    }
+
+    [Fact]
+    public void AContactWithoutVideoGetsEveryEntryButVideoWithItsNumbers()
+    {
+        Assert.Equal("Contacts: 1 selected\ncontext menu:\n" +
+                     "  Chat\n" +
+                     "  Call >\n    to contact\n    Home: +1 555 0200\n" +
+                     "  Call from Phone >\n    to contact\n    Home: +1 555 0200\n" +
+                     "  Video Call >  (disabled)\n" +
+                     "  Share\n",
+                     m_host.Run("select Contacts Sam Taylor", "menu"));
+    }
+
+    [Fact]
+    public void ClicksReachTheCommunicatorWithTheNumberOrTheContactsID()
+    {
+        m_host.Run("select Contacts Alex Morgan", "menu");
+        Assert.Equal("communicator: call from the computer to +1 555 0100\n", m_host.Run("click Call > Business: +1 555 0100"));
+        Assert.Equal("communicator: call from the phone to IDs 1001\n", m_host.Run("click Call from Phone > to contact"));
+        Assert.Equal("communicator: share with 1001\n", m_host.Run("click Share"));
+        m_host.Run("select Contacts Alex Morgan, Sam Taylor", "menu");
+        Assert.Equal("communicator: chat with IDs 1001,1002\n", m_host.Run("click Chat"));
+    }
+
+    [Fact]
+    public void TheContactsCacheFollowsContactsAddedAndDeletedAfterItWasBuilt()
+    {
+        Assert.DoesNotContain("+1 555 0300", m_host.Run("select Inbox Chris Lee", "menu"));
+        m_host.Run("contact Chris Lee | email=clee@mail.example | mobile=+1 555 0300");
+        string strMenu = m_host.Run("select Inbox Chris Lee", "menu");
+        Assert.Contains("  Call from Phone >\n    Mobile: +1 555 0300\n", strMenu);
+        Assert.Equal("communicator: call from the phone to +1 555 0300\n", m_host.Run("click Call from Phone > Mobile: +1 555 0300"));
+
+        m_host.Run("delete contact Chris Lee");
+        Assert.DoesNotContain("+1 555 0300", m_host.Run("select Inbox Chris Lee", "menu"));
+        Assert.Equal("DeletedItems: 1 selected\ncontext menu:\n  Share  (disabled)\n", m_host.Run("select DeletedItems Chris Lee", "menu"));
+    }
+}
