@@ -25,6 +25,7 @@ namespace Microsoft.Office.Interop.Outlook
     public delegate void ItemsEvents_ItemChangeEventHandler(object Item);
     public delegate void ItemsEvents_ItemRemoveEventHandler();
     public delegate void MAPIFolderEvents_12_BeforeItemMoveEventHandler(object Item, MAPIFolder MoveTo, ref bool Cancel);
+    public delegate void ApplicationEvents_11_ItemContextMenuDisplayEventHandler(Microsoft.Office.Core.CommandBar CommandBar, Selection Selection);
 
     public class Application
     {
@@ -36,7 +37,16 @@ namespace Microsoft.Office.Interop.Outlook
             m_explorer = new Explorer(Session);
         }
 
+        public event ApplicationEvents_11_ItemContextMenuDisplayEventHandler ItemContextMenuDisplay;
+
         public NameSpace Session { get; private set; }
+
+        // the user right-clicks the selected items: Outlook hands the add-ins the menu it is about to show
+        public void DisplayItemContextMenu(Microsoft.Office.Core.CommandBar CommandBar)
+        {
+            if (ItemContextMenuDisplay != null)
+                ItemContextMenuDisplay(CommandBar, m_explorer.Selection);
+        }
 
         public Explorer ActiveExplorer()
         {

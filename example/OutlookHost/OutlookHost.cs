@@ -226,13 +226,40 @@ public class OutlookHost : MarshalByRefObject, IServiceProvider, IRibbonUI
     private void ShowItemMenu()
     {
         m_entries.Clear();
+        Console.WriteLine("context menu:");
+        CommandBar commandBar = new CommandBar();
+        m_application.DisplayItemContextMenu(commandBar);
+        ShowCommandBarControls(commandBar.Controls, "");
+
         Outlook.Selection selection = m_application.ActiveExplorer().Selection;
         string strMenu = selection.Count == 0 ? "" : selection[0] is Outlook.ContactItem ? "ContextMenuContactItem" : "ContextMenuMailItem";
         XElement menu = m_customUI == null ? null :
             m_customUI.Descendants(CustomUI + "contextMenu").FirstOrDefault(element => (string)element.Attribute("idMso") == strMenu);
-        Console.WriteLine("context menu:");
         if (menu != null)
             ShowControls(menu.Elements(), "", selection);
+    }
+
+    // prints an entry; an enabled one can then be clicked by its path, which it gives back
+    private string ShowEntry(string strParent, string strLabel, bool bSubmenu, bool bEnabled, Action click)
+    {
+        strLabel = strLabel.Trim();
+        Console.WriteLine(new string(' ', 2 * strParent.Split('>').Length) + strLabel + (bSubmenu ? " >" : "") + (bEnabled ? "" : "  (disabled)"));
+        if (!bEnabled)
+            return null;
+        if (click != null)
+            m_entries[strParent + strLabel] = click;
+        return strParent + strLabel;
+    }
+
+    private void ShowCommandBarControls(CommandBarControls controls, string strParent)
+    {
+        foreach (CommandBarControl control in controls)
+        {
+            CommandBarPopup popup = control as CommandBarPopup;
+            string strPath = ShowEntry(strParent, control.Caption, popup != null, control.Enabled, popup != null ? null : (Action)control.Execute);
+            if (strPath != null && popup != null)
+                ShowCommandBarControls(popup.Controls, strPath + " > ");
+        }
     }
 
     private void ShowControls(IEnumerable<XElement> controls, string strParent, object context)
@@ -246,15 +273,9 @@ public class OutlookHost : MarshalByRefObject, IServiceProvider, IRibbonUI
             string strLabel = element.Attribute("getLabel") != null ? (string)Callback((string)element.Attribute("getLabel"), control) : (string)element.Attribute("label");
             if (element.Attribute("getImage") != null)
                 Callback((string)element.Attribute("getImage"), control);
-            strLabel = strLabel.Trim();
-            bool bSubmenu = element.Name.LocalName.EndsWith("enu");
-            Console.WriteLine(new string(' ', 2 * (strParent.Split('>').Length)) + strLabel + (bSubmenu ? " >" : "") + (bEnabled ? "" : "  (disabled)"));
-            if (!bEnabled)
-                continue;
-            string strPath = strParent + strLabel;
-            if (element.Attribute("onAction") != null)
-                m_entries[strPath] = () => Callback((string)element.Attribute("onAction"), control);
-            if (element.Attribute("getContent") != null)
+            string strPath = ShowEntry(strParent, strLabel, element.Name.LocalName.EndsWith("enu"), bEnabled,
+                element.Attribute("onAction") == null ? null : (Action)(() => Callback((string)element.Attribute("onAction"), control)));
+            if (strPath != null && element.Attribute("getContent") != null)
                 ShowControls(XElement.Parse((string)Callback((string)element.Attribute("getContent"), control)).Elements(), strPath + " > ", context);
         }
     }

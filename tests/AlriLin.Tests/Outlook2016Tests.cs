@@ -1,23 +1,13 @@
-using System;
 using Xunit;
 
-public class Outlook2016 : IDisposable
+public class Outlook2016 : StartedOutlook
 {
-    public OutlookHost Host = OutlookHosts.Start("16", "session 255", "amorgan@mail.example 1001 45", "staylor@mail.example 1002 39");
-    public string Started;
-
-    public Outlook2016()
+    public Outlook2016() : base("16",
+        "contact Alex Morgan | email=amorgan@mail.example | im=amorgan@mail.example | business=+1 555 0100",
+        "contact Sam Taylor | email=staylor@mail.example | im=staylor@mail.example | home=+1 555 0200",
+        "mail Chris Lee | ex=/o=DorlaVex/cn=clee",
+        "exchangeuser Chris Lee | ex=/o=DorlaVex/cn=clee | smtp=clee@mail.example")
     {
-        Host.Run("contact Alex Morgan | email=amorgan@mail.example | im=amorgan@mail.example | business=+1 555 0100",
-                 "contact Sam Taylor | email=staylor@mail.example | im=staylor@mail.example | home=+1 555 0200",
-                 "mail Chris Lee | ex=/o=DorlaVex/cn=clee",
-                 "exchangeuser Chris Lee | ex=/o=DorlaVex/cn=clee | smtp=clee@mail.example");
-        Started = Host.Run("start", "wait 1.5");
-    }
-
-    public void Dispose()
-    {
-        Host.Run("quit");
     }
 }
 

@@ -1,18 +1,30 @@
 using System;
 
-// Starts the host example, and with it the add-in, in an AppDomain of its own: the add-in's Globals and its
-// Outlook version flags are set once per AppDomain.
-public static class OutlookHosts
+// Outlook of a version, started by the host example with the add-in in an AppDomain of its own (the add-in's
+// Globals and its version flags are set once per AppDomain). The communicator knows Alex (no SMS) and Sam (no video).
+public abstract class StartedOutlook : IDisposable
 {
-    public static OutlookHost Start(string strVersion, params string[] roster)
+    public OutlookHost Host;
+    public string Started;
+
+    protected StartedOutlook(string strVersion, params string[] mailbox)
     {
-        BTBCAPITests.StartCommunicator(roster);
-        AppDomain domain = AppDomain.CreateDomain("Outlook " + strVersion + " " + Guid.NewGuid(), null, AppDomain.CurrentDomain.SetupInformation);
-        OutlookHost host = (OutlookHost)domain.CreateInstanceAndUnwrap(typeof(OutlookHost).Assembly.FullName, typeof(OutlookHost).FullName);
-        host.Run("outlook " + strVersion);
-        return host;
+        BTBCAPITests.StartCommunicator("session 255", "amorgan@mail.example 1001 45", "staylor@mail.example 1002 39");
+        AppDomain domain = AppDomain.CreateDomain("Outlook " + strVersion, null, AppDomain.CurrentDomain.SetupInformation);
+        Host = (OutlookHost)domain.CreateInstanceAndUnwrap(typeof(OutlookHost).Assembly.FullName, typeof(OutlookHost).FullName);
+        Host.Run("outlook " + strVersion);
+        Host.Run(mailbox);
+        Started = Host.Run("start", "wait 1.5");
     }
 
+    public void Dispose()
+    {
+        Host.Run("quit");
+    }
+}
+
+public static class OutlookHosts
+{
     public static string Run(this OutlookHost host, params string[] lines)
     {
         string strPrinted = "";

@@ -207,6 +207,9 @@ namespace AlriLin
             oContactItems.ItemRemove += new ItemsEvents_ItemRemoveEventHandler(oContactItems_ItemRemove);
             oContactsFolder.BeforeItemMove += new MAPIFolderEvents_12_BeforeItemMoveEventHandler(oContactsFolder_BeforeItemMove);
 
+            if (bOutlook2007)
+                Application.ItemContextMenuDisplay += new ApplicationEvents_11_ItemContextMenuDisplayEventHandler(Application_ItemContextMenuDisplay);
+
             messageHandler = new MessageHandler();
             messageHandler.setHandler(this);
 
@@ -1005,6 +1008,52 @@ namespace AlriLin
 
         #endregion // E-Mail extraction
         #region ItemMenuEventHandlers
+        private void Application_ItemContextMenuDisplay(CommandBar CommandBar, Selection Selection)
+        {
+            Log.logMsg(BTBCOLLogLevel.BTBCOL_TRACE, "Application_ItemContextMenuDisplay");
+            CollectSelection(Selection);
+            if (!bVis)
+                return;
+
+            CommandBarButton cbChat = (CommandBarButton)CommandBar.Controls.Add(MsoControlType.msoControlButton, Temporary: true);
+            cbChat.Caption = AlriLin.Properties.Resources.chatCMItem;
+            cbChat.Enabled = bChat;
+            cbChat.Click += new _CommandBarButtonEvents_ClickEventHandler(cbChat_Click);
+
+            addCallMenu(CommandBar, AlriLin.Properties.Resources.callCMItem, "CALL", bCallComp, cbCallFromComputer_Click);
+            addCallMenu(CommandBar, AlriLin.Properties.Resources.callPhoneCMItem, "CALLFROMPHONE", bCall, cbCallFromPhone_Click);
+            addCallMenu(CommandBar, AlriLin.Properties.Resources.videoCallCMItem, "VIDEOCALL", bVideo, cbVideoCall_Click);
+        }
+
+        private void addCallMenu(CommandBar CommandBar, String strCaption, String strTypeOfCall, bool bEnabled, _CommandBarButtonEvents_ClickEventHandler clickHandler)
+        {
+            if (GetCurretnSelectedPhoneNumberList().Count == 0)
+            {
+                CommandBarButton cbCall = (CommandBarButton)CommandBar.Controls.Add(MsoControlType.msoControlButton, Temporary: true);
+                cbCall.Caption = strCaption;
+                cbCall.Tag = "IM";
+                cbCall.Enabled = bEnabled;
+                cbCall.Click += clickHandler;
+                return;
+            }
+
+            CommandBarPopup cbCallMenu = (CommandBarPopup)CommandBar.Controls.Add(MsoControlType.msoControlPopup, Temporary: true);
+            cbCallMenu.Caption = strCaption;
+            cbCallMenu.Enabled = bEnabled;
+            if (canContactTOIM)
+                addCallMenuEntry(cbCallMenu, AlriLin.Properties.Resources.toContact, strTypeOfCall + "#IM");
+            foreach (String strPhoneNumber in GetCurretnSelectedPhoneNumberList())
+                addCallMenuEntry(cbCallMenu, strPhoneNumber, strTypeOfCall + "#" + strPhoneNumber);
+        }
+
+        private void addCallMenuEntry(CommandBarPopup cbCallMenu, String strCaption, String strTag)
+        {
+            CommandBarButton cbEntry = (CommandBarButton)cbCallMenu.Controls.Add(MsoControlType.msoControlButton, Temporary: true);
+            cbEntry.Caption = strCaption;
+            cbEntry.Tag = strTag;
+            cbEntry.Click += new _CommandBarButtonEvents_ClickEventHandler(CallMenuClickHandler);
+        }
+
         private void CallMenuClickHandler(CommandBarButton Ctrl, ref bool CancelDefault)
         {
 
@@ -1077,9 +1126,9 @@ namespace AlriLin
                     Boolean bIsPhoneNumber = false;
                     String strAddress = getSelectedItems(dtCurrentSelectedMELMEFENContacts, out bIsPhoneNumber);
                     if (bIsPhoneNumber)
-                        oMELMEFENApi.CommVoIPCall(strAddress);
+                        oMELMEFENApi.CommXsiCall(strAddress);
                     else
-                        oMELMEFENApi.CommVoIPCall_ID(strAddress);
+                        oMELMEFENApi.CommXsiCall_ID(strAddress);
                 }
                 else
                 {
