@@ -25,6 +25,7 @@ namespace Microsoft.Office.Interop.Outlook
     public delegate void ItemsEvents_ItemChangeEventHandler(object Item);
     public delegate void ItemsEvents_ItemRemoveEventHandler();
     public delegate void MAPIFolderEvents_12_BeforeItemMoveEventHandler(object Item, MAPIFolder MoveTo, ref bool Cancel);
+    public delegate void InspectorsEvents_NewInspectorEventHandler(Inspector Inspector);
     public delegate void ApplicationEvents_11_ItemContextMenuDisplayEventHandler(Microsoft.Office.Core.CommandBar CommandBar, Selection Selection);
 
     public class Application
@@ -35,11 +36,13 @@ namespace Microsoft.Office.Interop.Outlook
         {
             Session = new NameSpace();
             m_explorer = new Explorer(Session);
+            Inspectors = new Inspectors();
         }
 
         public event ApplicationEvents_11_ItemContextMenuDisplayEventHandler ItemContextMenuDisplay;
 
         public NameSpace Session { get; private set; }
+        public Inspectors Inspectors { get; private set; }
 
         // the user right-clicks the selected items: Outlook hands the add-ins the menu it is about to show
         public void DisplayItemContextMenu(Microsoft.Office.Core.CommandBar CommandBar)
@@ -309,6 +312,18 @@ namespace Microsoft.Office.Interop.Outlook
         public bool Resolve()
         {
             return AddressEntry.GetExchangeUser() != null;
+        }
+    }
+
+    public class Inspectors
+    {
+        public event InspectorsEvents_NewInspectorEventHandler NewInspector;
+
+        // the host opens a window on an item
+        public void Open(Inspector Inspector)
+        {
+            if (NewInspector != null)
+                NewInspector(Inspector);
         }
     }
 

@@ -43,6 +43,15 @@ namespace Microsoft.Office.Tools
 
     public class CustomTaskPaneCollection : IDisposable
     {
+        private List<CustomTaskPane> m_panes = new List<CustomTaskPane>();
+
+        public CustomTaskPane Add(System.Windows.Forms.UserControl control, string title, object window)
+        {
+            CustomTaskPane pane = new CustomTaskPane(control, title);
+            m_panes.Add(pane);
+            return pane;
+        }
+
         public void BeginInit()
         {
         }
@@ -53,6 +62,28 @@ namespace Microsoft.Office.Tools
 
         public void Dispose()
         {
+            foreach (CustomTaskPane pane in m_panes)
+                pane.Visible = false;
+        }
+    }
+
+    // Office's pane frame: a plain window, titled with the pane's title, that holds the add-in's control
+    public class CustomTaskPane
+    {
+        private System.Windows.Forms.Form m_frame = new System.Windows.Forms.Form();
+
+        public CustomTaskPane(System.Windows.Forms.UserControl control, string title)
+        {
+            m_frame.Text = title;
+            m_frame.ClientSize = control.Size;
+            control.Dock = System.Windows.Forms.DockStyle.Fill;
+            m_frame.Controls.Add(control);
+        }
+
+        public bool Visible
+        {
+            get { return m_frame.Visible; }
+            set { m_frame.Visible = value; }
         }
     }
 }

@@ -6,6 +6,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
+using System.Windows.Forms;
 using System.Xml.Linq;
 using AlriLin;
 using Microsoft.Office.Core;
@@ -69,6 +70,7 @@ public class OutlookHost : MarshalByRefObject, IServiceProvider, IRibbonUI
                 case "select": Select(strRest); break;
                 case "menu": ShowItemMenu(); break;
                 case "click": Click(strRest); break;
+                case "open": Open(strRest); break;
                 case "quit": m_addIn.Unload(); Console.WriteLine("Outlook quit"); break;
                 default: Console.WriteLine("unknown line: " + strLine); break;
             }
@@ -288,6 +290,31 @@ public class OutlookHost : MarshalByRefObject, IServiceProvider, IRibbonUI
             action();
         else
             Console.WriteLine("no enabled entry '" + strPath + "' in the last menu");
+    }
+
+    // "mail" or "contact": a new item's window opens, with the add-in's pane beside it. The person picks people in
+    // the pane and presses Add (each "| name, name" does that), then closes it; the item shows what Add put in it.
+    private void Open(string strText)
+    {
+        string[] parts = strText.Split('|');
+        bool bMail = parts[0].Trim() == "mail";
+        object item = bMail ? (object)new Outlook.MailItem() : new Outlook.ContactItem(m_application);
+        m_application.Inspectors.Open(new Outlook.Inspector(item, bMail ? "Untitled - Message (HTML) " : "Untitled - Contact  "));
+        Form pane = Application.OpenForms[Application.OpenForms.Count - 1];
+        Control contactList = pane.Controls[0];
+        foreach (string strNames in parts.Skip(1))
+        {
+            foreach (ListViewItem person in contactList.Controls.OfType<ListView>().First().Items)
+                person.Selected = strNames.Split(',').Any(strName => strName.Trim() == person.SubItems[1].Text);
+            contactList.Controls.OfType<ToolStrip>().First().Items[0].PerformClick();
+        }
+        if (parts.Length == 1)
+            Application.Run(pane);
+        else
+            pane.Close();
+        Outlook.ContactItem contact = item as Outlook.ContactItem;
+        Console.WriteLine(bMail ? "To: " + ((Outlook.MailItem)item).To
+                                : "e-mail: " + contact.Email1Address + ", IM address: " + contact.IMAddress + ", full name: " + contact.FullName);
     }
 
     private class RibbonControl : IRibbonControl

@@ -64,4 +64,11 @@ public class Outlook2016Tests : IClassFixture<Outlook2016>
         Assert.DoesNotContain("+1 555 0300", m_host.Run("select Inbox Chris Lee", "menu"));
         Assert.Equal("DeletedItems: 1 selected\ncontext menu:\n  Share  (disabled)\n", m_host.Run("select DeletedItems Chris Lee", "menu"));
     }
+
+    [Fact]
+    public void AddInTheContactListPaneFillsANewMailOrANewContact()
+    {
+        Assert.Equal("To: amorgan@mail.example ; staylor@mail.example \n", m_host.Run("open mail | Alex Morgan | Alex Morgan, Sam Taylor"));
+        Assert.Equal("e-mail: staylor@mail.example, IM address: staylor@mail.example, full name: Sam Taylor\n", m_host.Run("open contact | Sam Taylor"));
+    }
 }

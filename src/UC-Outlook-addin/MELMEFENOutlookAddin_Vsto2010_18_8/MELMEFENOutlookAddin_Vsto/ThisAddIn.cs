@@ -46,6 +46,7 @@ namespace AlriLin
 
         private Outlook.Explorer oCurrentExplorer;
         private Outlook.Items oContactItems;
+        private Outlook.Inspectors oInspectors;
         private BTBCOLItemCtxMenu m_itemCtxMenu;
         private bool bStartUpCompleted = false;
         private System.Timers.Timer m_startupCompleted;
@@ -206,6 +207,9 @@ namespace AlriLin
             oContactItems.ItemChange += new ItemsEvents_ItemChangeEventHandler(oContactItems_ItemChange);
             oContactItems.ItemRemove += new ItemsEvents_ItemRemoveEventHandler(oContactItems_ItemRemove);
             oContactsFolder.BeforeItemMove += new MAPIFolderEvents_12_BeforeItemMoveEventHandler(oContactsFolder_BeforeItemMove);
+
+            oInspectors = Application.Inspectors;
+            oInspectors.NewInspector += new InspectorsEvents_NewInspectorEventHandler(oInspectors_NewInspector);
 
             if (bOutlook2007)
                 Application.ItemContextMenuDisplay += new ApplicationEvents_11_ItemContextMenuDisplayEventHandler(Application_ItemContextMenuDisplay);
@@ -411,6 +415,13 @@ namespace AlriLin
 
         #endregion
         #region  Outlook event handlers
+
+        void oInspectors_NewInspector(Outlook.Inspector Inspector)
+        {
+            Log.logMsg(BTBCOLLogLevel.BTBCOL_TRACE, "oInspectors_NewInspector " + Inspector.Caption);
+            Microsoft.Office.Tools.CustomTaskPane oContactListPane = CustomTaskPanes.Add(new ctrlMELMEFENContactList(Inspector), global::Globals.ApplicationGlobals.getProductName(), Inspector);
+            oContactListPane.Visible = true;
+        }
 
         void CurrentExplorer_SelectionEvent()
         {
