@@ -337,5 +337,6 @@ namespace Microsoft.Office.Interop.Outlook
 
         public object CurrentItem { get; private set; }
         public string Caption { get; private set; }
+        public object WordEditor { get; } = new Microsoft.Office.Interop.Word.Document();
     }
 }

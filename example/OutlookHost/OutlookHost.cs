@@ -30,6 +30,7 @@ public class OutlookHost : MarshalByRefObject, IServiceProvider, IRibbonUI
     private ThisAddIn m_addIn;
     private IRibbonExtensibility m_ribbon;
     private XDocument m_customUI;
+    private Outlook.Inspector m_inspector;
     // what the last menu showed: its entries by the path a user clicks, each with what its click runs
     private Dictionary<string, Action> m_entries = new Dictionary<string, Action>();
 
@@ -68,7 +69,9 @@ public class OutlookHost : MarshalByRefObject, IServiceProvider, IRibbonUI
                 case "start": Start(); break;
                 case "wait": Thread.Sleep((int)(double.Parse(strRest) * 1000)); break;
                 case "select": Select(strRest); break;
-                case "menu": ShowItemMenu(); break;
+                case "menu": ShowMenu(strRest); break;
+                case "read": Read(strRest); break;
+                case "selecttext": ((Microsoft.Office.Interop.Word.Document)m_inspector.WordEditor).Application.Selection.Text = strRest.Replace("\\r", "\r").Replace("\\n", "\n"); break;
                 case "click": Click(strRest); break;
                 case "open": Open(strRest); break;
                 case "quit": m_addIn.Unload(); Console.WriteLine("Outlook quit"); break;
@@ -224,21 +227,35 @@ public class OutlookHost : MarshalByRefObject, IServiceProvider, IRibbonUI
         return m_ribbon.GetType().GetMethod(strName).Invoke(m_ribbon, args);
     }
 
-    // The context menu of the selected items: each of the add-in's controls in the XML's order, asked as Office asks
-    private void ShowItemMenu()
+    // opens the Inbox mail from that sender in a window of its own
+    private void Read(string strSender)
+    {
+        m_inspector = new Outlook.Inspector(Find(Folder("Inbox"), strSender), strSender + " - Message (HTML) ");
+        m_application.Inspectors.Open(m_inspector);
+        Console.WriteLine("mail from " + strSender + " open");
+    }
+
+    // The context menu of the selected items, or with "text" of the text selected in the open mail: the add-in's
+    // command bar entries (Outlook 2007), then each of its ribbon controls in the XML's order, asked as Office asks
+    private void ShowMenu(string strOf)
     {
         m_entries.Clear();
         Console.WriteLine("context menu:");
-        CommandBar commandBar = new CommandBar();
-        m_application.DisplayItemContextMenu(commandBar);
-        ShowCommandBarControls(commandBar.Controls, "");
-
-        Outlook.Selection selection = m_application.ActiveExplorer().Selection;
-        string strMenu = selection.Count == 0 ? "" : selection[0] is Outlook.ContactItem ? "ContextMenuContactItem" : "ContextMenuMailItem";
+        object context = m_inspector;
+        string strMenu = "ContextMenuReadOnlyMailText";
+        if (strOf != "text")
+        {
+            CommandBar commandBar = new CommandBar();
+            m_application.DisplayItemContextMenu(commandBar);
+            ShowCommandBarControls(commandBar.Controls, "");
+            Outlook.Selection selection = m_application.ActiveExplorer().Selection;
+            context = selection;
+            strMenu = selection.Count == 0 ? "" : selection[0] is Outlook.ContactItem ? "ContextMenuContactItem" : "ContextMenuMailItem";
+        }
         XElement menu = m_customUI == null ? null :
             m_customUI.Descendants(CustomUI + "contextMenu").FirstOrDefault(element => (string)element.Attribute("idMso") == strMenu);
         if (menu != null)
-            ShowControls(menu.Elements(), "", selection);
+            ShowControls(menu.Elements(), "", context);
     }
 
     // prints an entry; an enabled one can then be clicked by its path, which it gives back
@@ -277,8 +294,9 @@ public class OutlookHost : MarshalByRefObject, IServiceProvider, IRibbonUI
                 Callback((string)element.Attribute("getImage"), control);
             string strPath = ShowEntry(strParent, strLabel, element.Name.LocalName.EndsWith("enu"), bEnabled,
                 element.Attribute("onAction") == null ? null : (Action)(() => Callback((string)element.Attribute("onAction"), control)));
-            if (strPath != null && element.Attribute("getContent") != null)
-                ShowControls(XElement.Parse((string)Callback((string)element.Attribute("getContent"), control)).Elements(), strPath + " > ", context);
+            if (strPath != null)
+                ShowControls(element.Attribute("getContent") == null ? element.Elements() :
+                             XElement.Parse((string)Callback((string)element.Attribute("getContent"), control)).Elements(), strPath + " > ", context);
         }
     }
 

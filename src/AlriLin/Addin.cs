@@ -303,6 +303,7 @@ namespace AlriLin
         
         public string IDmailCtxCallMenu_GetCallLabel(Office.IRibbonControl control)
         {
+            m_SelectedPhoneNumberFromEmail = ((Microsoft.Office.Interop.Word.Document)((Outlook.Inspector)control.Context).WordEditor).Application.Selection.Text;
             m_SelectedPhoneNumberFromEmail = m_SelectedPhoneNumberFromEmail.Replace("\r", "").Replace("\n", "");
             string CallLabel = GetCallLabel(control) + " : " + m_SelectedPhoneNumberFromEmail;
             return CallLabel;

@@ -71,4 +71,15 @@ public class Outlook2016Tests : IClassFixture<Outlook2016>
         Assert.Equal("To: amorgan@mail.example ; staylor@mail.example \n", m_host.Run("open mail | Alex Morgan | Alex Morgan, Sam Taylor"));
         Assert.Equal("e-mail: staylor@mail.example, IM address: staylor@mail.example, full name: Sam Taylor\n", m_host.Run("open contact | Sam Taylor"));
     }
+
+    [Fact]
+    public void ANumberSelectedInAnOpenMailIsCalledFromTheTextMenu()
+    {
+        Assert.Equal("mail from Chris Lee open\ncontext menu:\n  Call : +1 555 0100 >\n    Call\n    Call from Phone\n    Video Call\n",
+                     m_host.Run("read Chris Lee", "selecttext +1 555 0100\\r", "menu text"));
+        Assert.Equal("communicator: call from the computer to +1 555 0100\n" +
+                     "communicator: call from the phone to +1 555 0100\n" +
+                     "communicator: video call to +1 555 0100\n",
+                     m_host.Run("click Call : +1 555 0100 > Call", "click Call : +1 555 0100 > Call from Phone", "click Call : +1 555 0100 > Video Call"));
+    }
 }
