@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using System.Xml.Linq;
@@ -80,7 +79,7 @@ public class OutlookHost : MarshalByRefObject, IServiceProvider, IRibbonUI
         }
         catch (Exception e)
         {
-            Console.WriteLine("error: " + e.Message);
+            Console.WriteLine("error: " + (e.InnerException ?? e).Message);
         }
         finally
         {

@@ -9,15 +9,10 @@ public class Outlook2007 : StartedOutlook
     }
 }
 
-public class Outlook2007Tests : IClassFixture<Outlook2007>
+public class Outlook2007Tests : OutlookTests<Outlook2007>
 {
-    private OutlookHost m_host;
-    private string m_started;
-
-    public Outlook2007Tests(Outlook2007 outlook)
+    public Outlook2007Tests(Outlook2007 outlook) : base(outlook)
     {
-        m_host = outlook.Host;
-        m_started = outlook.Started;
     }
 
     [Fact]

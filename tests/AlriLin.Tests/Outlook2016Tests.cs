@@ -5,21 +5,17 @@ public class Outlook2016 : StartedOutlook
     public Outlook2016() : base("16",
         "contact Alex Morgan | email=amorgan@mail.example | im=amorgan@mail.example | business=+1 555 0100",
         "contact Sam Taylor | email=staylor@mail.example | im=staylor@mail.example | home=+1 555 0200",
+        "contact Robin Park | email=rpark@mail.example | car=+1 555 0400",
         "mail Chris Lee | ex=/o=DorlaVex/cn=clee",
         "exchangeuser Chris Lee | ex=/o=DorlaVex/cn=clee | smtp=clee@mail.example")
     {
     }
 }
 
-public class Outlook2016Tests : IClassFixture<Outlook2016>
+public class Outlook2016Tests : OutlookTests<Outlook2016>
 {
-    private OutlookHost m_host;
-    private string m_started;
-
-    public Outlook2016Tests(Outlook2016 outlook)
+    public Outlook2016Tests(Outlook2016 outlook) : base(outlook)
     {
-        m_host = outlook.Host;
-        m_started = outlook.Started;
     }
 
     [Fact]
@@ -38,6 +34,18 @@ public class Outlook2016Tests : IClassFixture<Outlook2016>
                      "  Video Call >  (disabled)\n" +
                      "  Share\n",
                      m_host.Run("select Contacts Sam Taylor", "menu"));
+    }
+
+    [Fact]
+    public void AContactWithoutAnIMAddressIsCalledOnItsNumbersOnly()
+    {
+        Assert.Equal("Contacts: 1 selected\ncontext menu:\n" +
+                     "  Chat  (disabled)\n" +
+                     "  Call >\n    Car: +1 555 0400\n" +
+                     "  Call from Phone >\n    Car: +1 555 0400\n" +
+                     "  Video Call >\n    Car: +1 555 0400\n" +
+                     "  Share  (disabled)\n",
+                     m_host.Run("select Contacts Robin Park", "menu"));
     }
 
     [Fact]

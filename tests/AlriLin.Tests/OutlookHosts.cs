@@ -23,6 +23,18 @@ public abstract class StartedOutlook : IDisposable
     }
 }
 
+public abstract class OutlookTests<TOutlook> : Xunit.IClassFixture<TOutlook> where TOutlook : StartedOutlook
+{
+    protected OutlookHost m_host;
+    protected string m_started;
+
+    protected OutlookTests(TOutlook outlook)
+    {
+        m_host = outlook.Host;
+        m_started = outlook.Started;
+    }
+}
+
 public static class OutlookHosts
 {
     public static string Run(this OutlookHost host, params string[] lines)
