@@ -12,6 +12,15 @@ public class Outlook2016 : StartedOutlook
     }
 }
 
+public class Outlook2016BeforeTheCache : StartedOutlook
+{
+    public Outlook2016BeforeTheCache() : base("16",
+        "contact Robin Park | email=rpark@corp.example | car=+44 20 7946 0040",
+        "mail Robin Park | from=rpark@corp.example")
+    {
+    }
+}
+
 public class Outlook2016Tests : OutlookTests<Outlook2016>
 {
     public Outlook2016Tests(Outlook2016 outlook) : base(outlook)
@@ -71,6 +80,16 @@ public class Outlook2016Tests : OutlookTests<Outlook2016>
         m_host.Run("delete contact Chris Lee");
         Assert.DoesNotContain("+1 555 0300", m_host.Run("select Inbox Chris Lee", "menu"));
         Assert.Equal("DeletedItems: 1 selected\ncontext menu:\n  Share  (disabled)\n", m_host.Run("select DeletedItems Chris Lee", "menu"));
+    }
+
+    [Fact]
+    public void AContactSavedBeforeTheCacheIsBuiltHidesNoOtherContact()
+    {
+        using (Outlook2016BeforeTheCache outlook = new Outlook2016BeforeTheCache())
+        {
+            outlook.Host.Run("contact Pat Lo | email=plo@corp.example | company=+44 20 7946 0030");
+            Assert.Contains("  Call >\n    Car: +44 20 7946 0040\n", outlook.Host.Run("select Inbox Robin Park", "menu"));
+        }
     }
 
     [Fact]

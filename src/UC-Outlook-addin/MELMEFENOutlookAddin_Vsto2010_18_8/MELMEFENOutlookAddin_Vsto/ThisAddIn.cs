@@ -319,7 +319,7 @@ namespace AlriLin
             try
             {
                 Log.logMsg(BTBCOLLogLevel.BTBCOL_DEBUG, "FN oContactItems_ItemAdd called");
-                if (Item is ContactItem)
+                if (m_OutlookContactsCache.Count > 0 && Item is ContactItem)
                 {
                     ContactItem tmpCItem = Item as ContactItem;
                     if (m_OutlookContactsCache.ContainsKey(tmpCItem.Email1Address)) {
