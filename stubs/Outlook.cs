@@ -231,6 +231,7 @@ namespace Microsoft.Office.Interop.Outlook
         public string SenderEmailType { get; set; } = "SMTP";
         public string SenderEmailAddress { get; set; } = "";
         public string To { get; set; } = "";
+        public bool Sent { get; set; }
     }
 
     // Outlook gives an empty text, not null, for a field that holds nothing

@@ -158,7 +158,7 @@ public class OutlookHost : MarshalByRefObject, IServiceProvider, IRibbonUI
     {
         string strName;
         Dictionary<string, string> fields = Fields(strText, out strName);
-        Outlook.MailItem mail = new Outlook.MailItem { SenderName = strName };
+        Outlook.MailItem mail = new Outlook.MailItem { SenderName = strName, Sent = true };
         if (fields.ContainsKey("ex"))
         {
             mail.SenderEmailType = "EX";
@@ -309,14 +309,17 @@ public class OutlookHost : MarshalByRefObject, IServiceProvider, IRibbonUI
             Console.WriteLine("no enabled entry '" + strPath + "' in the last menu");
     }
 
-    // "mail" or "contact": a new item's window opens, with the add-in's pane beside it. The person picks people in
-    // the pane and presses Add (each "| name, name" does that), then closes it; the item shows what Add put in it.
+    // "mail" or "contact", maybe with the subject or name typed so far: a new item's window opens, with the add-in's
+    // pane beside it. The person picks people in the pane and presses Add (each "| name, name" does that), then
+    // closes it; the item shows what Add put in it.
     private void Open(string strText)
     {
         string[] parts = strText.Split('|');
-        bool bMail = parts[0].Trim() == "mail";
+        string[] words = parts[0].Trim().Split(new char[] { ' ' }, 2);
+        bool bMail = words[0] == "mail";
         object item = bMail ? (object)new Outlook.MailItem() : new Outlook.ContactItem(m_application);
-        m_application.Inspectors.Open(new Outlook.Inspector(item, bMail ? "Untitled - Message (HTML) " : "Untitled - Contact  "));
+        string strTitle = words.Length > 1 ? words[1] : "Untitled";
+        m_application.Inspectors.Open(new Outlook.Inspector(item, strTitle + (bMail ? " - Message (HTML) " : " - Contact  ")));
         Form pane = Application.OpenForms[Application.OpenForms.Count - 1];
         Control contactList = pane.Controls[0];
         foreach (string strNames in parts.Skip(1))

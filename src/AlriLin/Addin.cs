@@ -58,14 +58,18 @@ namespace AlriLin
             try
             {
                 System.Threading.Monitor.Enter(tmpFileLock, ref lockTaken);
-                msg = System.DateTime.Now.ToString("hh.mm.ss.fff: ") + gdebugInfo[(int)level] + msg;
+                msg = System.DateTime.Now.ToString("HH.mm.ss.fff: ") + gdebugInfo[(int)level] + msg;
 
-                glogCacheString += msg;
+                glogCacheString += (glogCacheString.Length > 0 ? Environment.NewLine : "") + msg;
                 if (glogCacheString.Length > LOGCACHE_SIZE || bDisableLogCache)
                 {
                     WriteAllCacheToFile();
                 }
 
+            }
+            catch (IOException)
+            {
+                // the log file can't be written now: the cache keeps the messages for the next try
             }
             finally
             {
@@ -356,8 +360,8 @@ namespace AlriLin
             foreach (string phoneNum in curretnSelectedPhoneNumber)
             {
                 xmlCode += "<button id=\"" + control.Id+ "SubMenu-" + i++ +
-                "\" label=\" " +  phoneNum+
-                "\"  tag=\"" +  phoneNum +
+                "\" label=\" " +  System.Security.SecurityElement.Escape(phoneNum)+
+                "\"  tag=\"" +  System.Security.SecurityElement.Escape(phoneNum) +
                 "\"  getImage=\"" + endvisible + "\""+ "  onAction=\"" + eventCallback + "\" />";
             }
             

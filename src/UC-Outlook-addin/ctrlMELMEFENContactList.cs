@@ -53,6 +53,7 @@ namespace AlriLin
 
             ListViewItem olItem = new ListViewItem();
             olItem.Tag = item;
+            olItem.UseItemStyleForSubItems = false;
             ListViewItem.ListViewSubItem olSubItem = new ListViewItem.ListViewSubItem();
             olSubItem.BackColor = Color.GreenYellow;
             olSubItem.Text = item.strNameToDisplay;
@@ -68,8 +69,9 @@ namespace AlriLin
             this.oMELMEFENListItems.Add(item.strNameToDisplay, item);
             olItem = new ListViewItem();
             olItem.Tag = item;
+            olItem.UseItemStyleForSubItems = false;
             olSubItem = new ListViewItem.ListViewSubItem();
-            olSubItem.BackColor = Color.GreenYellow;
+            olSubItem.BackColor = Color.LightGray;
             olSubItem.Text = item.strNameToDisplay;
             olItem.SubItems.Add(olSubItem);
             listViewContactList.Items.Add(olItem);
@@ -83,6 +85,7 @@ namespace AlriLin
 
             olItem = new ListViewItem();
             olItem.Tag = item;
+            olItem.UseItemStyleForSubItems = false;
             olSubItem = new ListViewItem.ListViewSubItem();
             olSubItem.BackColor = Color.GreenYellow;
             olSubItem.Text = item.strNameToDisplay;
@@ -98,6 +101,7 @@ namespace AlriLin
 
             olItem = new ListViewItem();
             olItem.Tag = item;
+            olItem.UseItemStyleForSubItems = false;
             olSubItem = new ListViewItem.ListViewSubItem();
             olSubItem.BackColor = Color.GreenYellow;
             olSubItem.Text = item.strNameToDisplay;
@@ -113,6 +117,7 @@ namespace AlriLin
 
             olItem = new ListViewItem();
             olItem.Tag = item;
+            olItem.UseItemStyleForSubItems = false;
             olSubItem = new ListViewItem.ListViewSubItem();
             olSubItem.BackColor = Color.GreenYellow;
             olSubItem.Text = item.strNameToDisplay;
@@ -124,7 +129,7 @@ namespace AlriLin
 
         private void toolStripBtnAdd_Click(object sender, EventArgs e)
         {
-            if (this.oCurrentInspector.Caption == "Untitled - Message (HTML) ")
+            if (this.oCurrentInspector.CurrentItem is MailItem && !(this.oCurrentInspector.CurrentItem as MailItem).Sent)
             {
                 MailItem email = this.oCurrentInspector.CurrentItem as MailItem;
                 for (int i = 0; i < this.listViewContactList.SelectedItems.Count; i++)
@@ -145,7 +150,7 @@ namespace AlriLin
 
                 }
             }
-            else if (this.oCurrentInspector.Caption == "Untitled - Contact  ")
+            else if (this.oCurrentInspector.CurrentItem is ContactItem)
             {
                 if (this.listViewContactList.SelectedItems.Count != 1)
                 {

@@ -4,7 +4,8 @@ public class Outlook2007 : StartedOutlook
 {
     public Outlook2007() : base("12",
         "contact Alex Morgan | email=amorgan@mail.example | im=amorgan@mail.example | business=+1 555 0100",
-        "contact Sam Taylor | email=staylor@mail.example | im=staylor@mail.example")
+        "contact Sam Taylor | email=staylor@mail.example | im=staylor@mail.example",
+        "contact Robin Park | car=+1 555 0400")
     {
     }
 }
@@ -37,5 +38,7 @@ public class Outlook2007Tests : OutlookTests<Outlook2007>
         Assert.Equal("communicator: video call to IDs 1001\n", m_host.Run("click Video Call > to contact"));
         m_host.Run("select Contacts Sam Taylor", "menu");
         Assert.Equal("communicator: call from the phone to IDs 1002\n", m_host.Run("click Call from Phone"));
+        m_host.Run("select Contacts Sam Taylor, Robin Park", "menu");
+        Assert.Equal("communicator: call from the phone to IDs 1002, +1 555 0400\n", m_host.Run("click Call from Phone"));
     }
 }

@@ -6,6 +6,10 @@ public class Outlook2016 : StartedOutlook
         "contact Alex Morgan | email=amorgan@mail.example | im=amorgan@mail.example | business=+1 555 0100",
         "contact Sam Taylor | email=staylor@mail.example | im=staylor@mail.example | home=+1 555 0200",
         "contact Robin Park | email=rpark@mail.example | car=+1 555 0400",
+        "contact Kim Lane | email=klane@mail.example | business=+1 555 0500",
+        "contact Front Desk | company=+1 555 0900",
+        "contact Night Desk | company=+1 555 0900",
+        "contact Reception | email=reception@corp.example | company=+1 555 0900",
         "mail Chris Lee | ex=/o=DorlaVex/cn=clee",
         "exchangeuser Chris Lee | ex=/o=DorlaVex/cn=clee | smtp=clee@mail.example")
     {
@@ -46,8 +50,10 @@ public class Outlook2016Tests : OutlookTests<Outlook2016>
     }
 
     [Fact]
-    public void AContactWithoutAnIMAddressIsCalledOnItsNumbersOnly()
+    public void AContactWithoutAnIMAddressIsReachedByItsEMailOrElseOnItsNumbersOnly()
     {
+        Assert.Contains("  Call >\n    to contact\n    Business: +1 555 0500\n", m_host.Run("select Contacts Kim Lane", "menu"));
+        Assert.Contains("  Call >\n    Company: +1 555 0900\n", m_host.Run("select Contacts Front Desk, Night Desk, Reception", "menu"));
         Assert.Equal("Contacts: 1 selected\ncontext menu:\n" +
                      "  Chat  (disabled)\n" +
                      "  Call >\n    Car: +1 555 0400\n" +
@@ -97,6 +103,8 @@ public class Outlook2016Tests : OutlookTests<Outlook2016>
     {
         Assert.Equal("To: amorgan@mail.example ; staylor@mail.example \n", m_host.Run("open mail | Alex Morgan | Alex Morgan, Sam Taylor"));
         Assert.Equal("e-mail: staylor@mail.example, IM address: staylor@mail.example, full name: Sam Taylor\n", m_host.Run("open contact | Sam Taylor"));
+        Assert.Equal("To: amorgan@mail.example \n", m_host.Run("open mail Lunch | Alex Morgan"));
+        Assert.Equal("e-mail: amorgan@mail.example, IM address: amorgan@mail.example, full name: Alex Morgan\n", m_host.Run("open contact Jo Doe | Alex Morgan"));
     }
 
     [Fact]

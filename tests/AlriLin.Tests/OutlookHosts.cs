@@ -1,7 +1,7 @@
 using System;
 
 // Outlook of a version, started by the host example with the add-in in an AppDomain of its own (the add-in's
-// Globals and its version flags are set once per AppDomain). The communicator knows Alex (no SMS) and Sam (no video).
+// Globals and its version flags are set once per AppDomain). The communicator knows Alex (no SMS), Sam and Kim (no video).
 public abstract class StartedOutlook : IDisposable
 {
     public OutlookHost Host;
@@ -9,7 +9,7 @@ public abstract class StartedOutlook : IDisposable
 
     protected StartedOutlook(string strVersion, params string[] mailbox)
     {
-        BTBCAPITests.StartCommunicator("session 255", "amorgan@mail.example 1001 45", "staylor@mail.example 1002 39");
+        BTBCAPITests.StartCommunicator("session 255", "amorgan@mail.example 1001 45", "staylor@mail.example 1002 39", "klane@mail.example 1003 39");
         AppDomain domain = AppDomain.CreateDomain("Outlook " + strVersion, null, AppDomain.CurrentDomain.SetupInformation);
         Host = (OutlookHost)domain.CreateInstanceAndUnwrap(typeof(OutlookHost).Assembly.FullName, typeof(OutlookHost).FullName);
         Host.Run("outlook " + strVersion);

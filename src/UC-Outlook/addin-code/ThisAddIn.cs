@@ -160,7 +160,7 @@ namespace AlriLin
             try
             {
                 String strRegPath = m_addinRegRoot + "\\Outlook Add-in for "+m_CommuniatorProductName+ "\\OutlookAddin";
-                int currentDebuglevel = (Int32)Registry.GetValue(strRegPath, "trace", (Int32)(-1));
+                int currentDebuglevel = (Int32)(Registry.GetValue(strRegPath, "trace", (Int32)(-1)) ?? (Int32)(-1));
                 if (currentDebuglevel != (Int32)(-1))
                     gCurrentDebugLevel = (BTBCOLLogLevel)currentDebuglevel;
 
@@ -245,6 +245,8 @@ namespace AlriLin
 
         private void refreshSessionCapablities()
         {
+            if (oMELMEFENApi == null)
+                return;
             String strSessionCapabilties = oMELMEFENApi.DecodeCommunicationCapabilitiesCode(oMELMEFENApi.getSessionCapabilities());
             logMsg(BTBCOLLogLevel.BTBCOL_DEBUG_MORE, "refreshSessionCapablities DecodeCommunicationCapabilitiesCode " + strSessionCapabilties);
 
@@ -563,7 +565,7 @@ namespace AlriLin
         //Get email address of a contact item
         private string GetEmailFromContactItem(Outlook.ContactItem contactItem)
         {
-            if (contactItem.IMAddress != null)
+            if (!String.IsNullOrEmpty(contactItem.IMAddress))
                 return contactItem.IMAddress;
 
             if (contactItem.Email1AddressType == null)
@@ -796,7 +798,8 @@ namespace AlriLin
                         //decide that email filled for this recipient 
                         if (emailIDHTemp.IndexOf('@') < 0)// not a valid mail address 
                         {
-                            dtCurrentSelectedMELMEFENContacts.Rows.Add(emailIDHTemp);
+                            if (dtCurrentSelectedMELMEFENContacts.Rows.Find(emailIDHTemp) == null)
+                                dtCurrentSelectedMELMEFENContacts.Rows.Add(emailIDHTemp);
 
                             bChatEnabled = bShareEnabled = bcanContactTOIM = false;
 
@@ -862,7 +865,8 @@ namespace AlriLin
                                     bVideoCallEnabled = bCallFromPhoneEnabled = bCallFromComputerEnabled = false;
                                 }
 
-                                dtCurrentSelectedMELMEFENContacts.Rows.Add(emailIDHTemp);
+                                if (dtCurrentSelectedMELMEFENContacts.Rows.Find(emailIDHTemp) == null)
+                                    dtCurrentSelectedMELMEFENContacts.Rows.Add(emailIDHTemp);
 
                                 bChatEnabled = bShareEnabled = false;
 
@@ -922,11 +926,12 @@ namespace AlriLin
                 string name = string.Empty;
                 Outlook.MAPIFolder oContactsFolder = Globals.ThisAddIn.Application.ActiveExplorer().Session.GetDefaultFolder(Outlook.OlDefaultFolders.olFolderContacts);
 
-                foreach (Outlook.ContactItem oContactItem in oContactsFolder.Items)
+                foreach (Object oFolderItem in oContactsFolder.Items)
                 {
-                    if (oContactItem.Email1Address != null)
+                    Outlook.ContactItem oContactItem = oFolderItem as Outlook.ContactItem;
+                    if (oContactItem != null && !String.IsNullOrEmpty(oContactItem.Email1Address))
                     {
-                        if (oContactItem.Email1Address.Contains(emailId))
+                        if (oContactItem.Email1Address.Equals(emailId, StringComparison.OrdinalIgnoreCase))
                         {
                             ThisAddIn.logMsg(BTBCOLLogLevel.BTBCOL_DEBUG_MORE, "FN searchContactFromEmailID : Found Contact with email id " + emailId);
 
@@ -977,7 +982,7 @@ namespace AlriLin
                     }
                     else
                     {
-                        strAddres = strAddres + strTmp + ", ";
+                        strAddres = strAddres + (strAddres.Length > 0 ? "," : "") + strTmp;
                     }
 
                 }
@@ -1054,9 +1059,9 @@ namespace AlriLin
                     String strAddres = getSelectedItems(dtCurrentSelectedMELMEFENContacts, out isPhone);
 
                     if (isPhone)
-                        oMELMEFENApi.CommVoIPCall(strAddres);
+                        oMELMEFENApi.CommXsiCall(strAddres);
                     else
-                        oMELMEFENApi.CommVoIPCall_ID(strAddres);
+                        oMELMEFENApi.CommXsiCall_ID(strAddres);
 
                 }
                 else

@@ -46,6 +46,7 @@ namespace AlriLin
 
         private Outlook.Explorer oCurrentExplorer;
         private Outlook.Items oContactItems;
+        private Outlook.MAPIFolder oContactsFolder;
         private Outlook.Inspectors oInspectors;
         private BTBCOLItemCtxMenu m_itemCtxMenu;
         private bool bStartUpCompleted = false;
@@ -194,14 +195,14 @@ namespace AlriLin
             DataColumn emailColumn = dtCurrentSelectedMELMEFENContacts.Columns.Add("email", typeof(String));
             dtCurrentSelectedMELMEFENContacts.PrimaryKey = new DataColumn[] { emailColumn };
             m_curretnSelectedPhoneNumberList = new List<string>();
-            m_OutlookContactsCache = new Dictionary<string, ContactItem>();
+            m_OutlookContactsCache = new Dictionary<string, ContactItem>(StringComparer.OrdinalIgnoreCase);
 
             oCurrentExplorer = Application.ActiveExplorer();
             oCurrentExplorer.SelectionChange += new ExplorerEvents_10_SelectionChangeEventHandler(oCurrentExplorer_SelectionChange);
             oCurrentExplorer.SelectionChange += new ExplorerEvents_10_SelectionChangeEventHandler(CurrentExplorer_SelectionEvent);
             oCurrentExplorer.FolderSwitch += new ExplorerEvents_10_FolderSwitchEventHandler(CurrentExplorer_Event);
 
-            Outlook.MAPIFolder oContactsFolder = oCurrentExplorer.Session.GetDefaultFolder(OlDefaultFolders.olFolderContacts);
+            oContactsFolder = oCurrentExplorer.Session.GetDefaultFolder(OlDefaultFolders.olFolderContacts);
             oContactItems = oContactsFolder.Items;
             oContactItems.ItemAdd += new ItemsEvents_ItemAddEventHandler(oContactItems_ItemAdd);
             oContactItems.ItemChange += new ItemsEvents_ItemChangeEventHandler(oContactItems_ItemChange);
@@ -302,6 +303,8 @@ namespace AlriLin
                         Log.logMsg(BTBCOLLogLevel.BTBCOL_DEBUG, "FN oContactItems_ItemChange :" + tmpCItem.Email1Address);
                         m_OutlookContactsCache[tmpCItem.Email1Address] = tmpCItem;
                     } 
+                    else    // e-mail address changed: the cache is built again from the folder when next needed
+                        m_OutlookContactsCache.Clear();
                 }
             }
             catch (Exception ee)
@@ -622,7 +625,7 @@ namespace AlriLin
        private string GetEmailFromContactItem(Outlook.ContactItem contactItem)
             {
                 // The Contact item may require some custom code depending on version of Outlook and MAPI.
-                if (contactItem.IMAddress != null)
+                if (!String.IsNullOrEmpty(contactItem.IMAddress))
                     return contactItem.IMAddress;
 
                 if (contactItem.Email1AddressType == null)
@@ -840,7 +843,8 @@ namespace AlriLin
                     {
                         if (strEmailID.IndexOf('@') < 0)
                         {
-                            dtCurrentSelectedMELMEFENContacts.Rows.Add(strEmailID);
+                            if (dtCurrentSelectedMELMEFENContacts.Rows.Find(strEmailID) == null)
+                                dtCurrentSelectedMELMEFENContacts.Rows.Add(strEmailID);
                             bChatEnabled = false;
                             bShareEnabled = bcanContactTOIM = false;
                         }
@@ -888,7 +892,8 @@ namespace AlriLin
                                     {
                                         bVideoCallEnabled = bCallFromPhoneEnabled = bCallFromComputerEnabled = false;
                                     }
-                                    dtCurrentSelectedMELMEFENContacts.Rows.Add(strEmailID);
+                                    if (dtCurrentSelectedMELMEFENContacts.Rows.Find(strEmailID) == null)
+                                        dtCurrentSelectedMELMEFENContacts.Rows.Add(strEmailID);
                                     bChatEnabled = bShareEnabled = false;
                                 }
                             }
@@ -1010,7 +1015,7 @@ namespace AlriLin
                     }
                     else
                     {
-                        strRetEmailAddr += strCurRow + ", ";    // phone call can be invoked for all.. 
+                        strRetEmailAddr += (strRetEmailAddr.Length > 0 ? "," : "") + strCurRow;    // phone call can be invoked for all.. 
                     }
                 }
             }
