@@ -44,36 +44,33 @@ namespace AlriLin
                                                            "INFO: ",
                                                            "DEBUG: ",
                                                            "TRACE: "};
-        private static object tmpFileLock = new object();
+        private static object logFileLock = new object();
 
         public static void logMsg(BTBCOLLogLevel level, string msg)
         {
 
-            if (level > gCurrentDebugLevel || (int)level > (int)BTBCOLLogLevel.BTBCOL_TRACE)
+            if (level > gCurrentDebugLevel || level > BTBCOLLogLevel.BTBCOL_TRACE)
             {
                 return;
             }
 
-            bool lockTaken = false;
-            try
+            lock (logFileLock)
             {
-                System.Threading.Monitor.Enter(tmpFileLock, ref lockTaken);
-                msg = System.DateTime.Now.ToString("HH.mm.ss.fff: ") + gdebugInfo[(int)level] + msg;
-
-                glogCacheString += (glogCacheString.Length > 0 ? Environment.NewLine : "") + msg;
-                if (glogCacheString.Length > LOGCACHE_SIZE || bDisableLogCache)
+                try
                 {
-                    WriteAllCacheToFile();
-                }
+                    msg = System.DateTime.Now.ToString("HH.mm.ss.fff: ") + gdebugInfo[(int)level] + msg;
 
-            }
-            catch (IOException)
-            {
-                // the log file can't be written now: the cache keeps the messages for the next try
-            }
-            finally
-            {
-                if (lockTaken) System.Threading.Monitor.Exit(tmpFileLock);
+                    glogCacheString += (glogCacheString.Length > 0 ? Environment.NewLine : "") + msg;
+                    if (glogCacheString.Length > LOGCACHE_SIZE || bDisableLogCache)
+                    {
+                        WriteAllCacheToFile();
+                    }
+
+                }
+                catch (IOException)
+                {
+                    // the log file can't be written now: the cache keeps the messages for the next try
+                }
             }
 
         }
@@ -124,7 +121,6 @@ namespace AlriLin
                 }
 
                 String strDate = "************* Logging date:" + System.DateTime.Now.ToString("MM:dd:yyyy") + " *************\n\n";
-                byte[] b = System.Text.Encoding.UTF8.GetBytes(strDate);
                 tracefile.Write(strDate);
             }
 
@@ -173,12 +169,11 @@ namespace AlriLin
 
                 var logPath = System.Environment.GetFolderPath(System.Environment.SpecialFolder.UserProfile) + @"\AppData\Local\"
                                                          + strCompanyName + @"\" + strProductName + @"\logs";
-                var LogPath = Path.Combine(logPath);
 
-                if (!Directory.Exists(LogPath))
-                    Directory.CreateDirectory(LogPath);
-                logFilePath = Path.Combine(LogPath + "\\OutlookPluginDLL.log");
-                oldLogFilePath = Path.Combine(LogPath + "\\OutlookPluginDLL.log.1");
+                if (!Directory.Exists(logPath))
+                    Directory.CreateDirectory(logPath);
+                logFilePath = Path.Combine(logPath + "\\OutlookPluginDLL.log");
+                oldLogFilePath = Path.Combine(logPath + "\\OutlookPluginDLL.log.1");
 
                 StreamWriter tracefile = createtracefile(true);
                 if (tracefile != null)
@@ -192,15 +187,10 @@ namespace AlriLin
             }
             catch (Exception ex)
             {
-                EventLog eventLog = new EventLog("Application");
-                try
+                using (EventLog eventLog = new EventLog("Application"))
                 {
                 eventLog.Source = "Application";
                   eventLog.WriteEntry("Outlook add-in debug log file '" + logFilePath + "' create failed: " + ex.ToString(), EventLogEntryType.Error, 100, 1);
-                }
-                finally
-                {
-                    if (eventLog != null) (eventLog as IDisposable).Dispose();
                 }
             }
         }
