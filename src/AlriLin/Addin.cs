@@ -315,24 +315,24 @@ namespace AlriLin
         public string getXmlContent(Office.IRibbonControl control)
         {
             
-            string endvisible = "";
+            string imageCallback = "";
             string eventCallback = "";
             
            
             if (control.Id.Contains ("IDDynamicCallMenu"))
             {
                 eventCallback="OnCallMenuClick";
-                endvisible = "GetCallIcon";
+                imageCallback = "GetCallIcon";
             }
             else if (control.Id.Contains ("IDDynamicPhoneCallMenu"))
             {
                 eventCallback = "OnCallFromPhoneMenuClick";
-                endvisible = "GetCallPhoneIcon";
+                imageCallback = "GetCallPhoneIcon";
             }
             else if (control.Id.Contains ("IDDynamicVideoMenu"))
             {
                 eventCallback = "OnVideoCallMenuClick";
-                endvisible = "GetVideoCallIcon";
+                imageCallback = "GetVideoCallIcon";
             } 
 
 
@@ -344,7 +344,7 @@ namespace AlriLin
 	        {            
                 xmlCode += "<button id=\""+control.Id+"SubMenu-"+i++ +
                 "\" label=\" " + AlriLin.Properties.Resources.toContact +
-                "\" getImage=\"" + endvisible +"\"" + "   onAction=\"IM_" + eventCallback + "\" />";
+                "\" getImage=\"" + imageCallback +"\"" + "   onAction=\"IM_" + eventCallback + "\" />";
             }
             
             foreach (string phoneNum in curretnSelectedPhoneNumber)
@@ -352,7 +352,7 @@ namespace AlriLin
                 xmlCode += "<button id=\"" + control.Id+ "SubMenu-" + i++ +
                 "\" label=\" " +  System.Security.SecurityElement.Escape(phoneNum)+
                 "\"  tag=\"" +  System.Security.SecurityElement.Escape(phoneNum) +
-                "\"  getImage=\"" + endvisible + "\""+ "  onAction=\"" + eventCallback + "\" />";
+                "\"  getImage=\"" + imageCallback + "\""+ "  onAction=\"" + eventCallback + "\" />";
             }
             
             xmlCode = xmlCode + "</menu>";

@@ -34,7 +34,7 @@ namespace AlriLin
         private System.Data.DataTable dtCurrentSelectedMELMEFENContacts;
         private List<string> m_curretnSelectedPhoneNumberList;
         private Dictionary<string, ContactItem> m_OutlookContactsCache;
-        private string oContactItemDeleted = "";
+        private string strDeletedContactEmail = "";
 
         private bool bChatEnabled;
         private bool bCallFromComputerEnabled;
@@ -50,7 +50,7 @@ namespace AlriLin
         private Outlook.Inspectors oInspectors;
         private BTBCOLItemCtxMenu m_itemCtxMenu;
         private bool bStartUpCompleted = false;
-        private System.Timers.Timer m_startupCompleted;
+        private System.Timers.Timer m_startupTimer;
         private MessageHandler messageHandler;
         private string m_addinRegRoot = string.Empty;
 
@@ -218,16 +218,16 @@ namespace AlriLin
             messageHandler = new MessageHandler();
             messageHandler.setHandler(this);
 
-            m_startupCompleted = new System.Timers.Timer(1000);
-            m_startupCompleted.Elapsed += new ElapsedEventHandler(m_startupCompleted_Elapsed);
-            m_startupCompleted.Start();
+            m_startupTimer = new System.Timers.Timer(1000);
+            m_startupTimer.Elapsed += new ElapsedEventHandler(m_startupTimer_Elapsed);
+            m_startupTimer.Start();
             Log.logMsg(BTBCOLLogLevel.BTBCOL_TRACE, " initAddIn done ");
         }
 
         private void ThisAddIn_Shutdown(object sender, System.EventArgs e)
         {
             Log.logMsg(BTBCOLLogLevel.BTBCOL_TRACE, " ThisAddIn_Shutdown ");
-            m_startupCompleted.Stop();
+            m_startupTimer.Stop();
             if (oMELMEFENApi != null)
             {
                 oMELMEFENApi.Release();
@@ -272,11 +272,11 @@ namespace AlriLin
             try
             {
                 Log.logMsg(BTBCOLLogLevel.BTBCOL_DEBUG, "FN oContactItems_ItemRemove called");
-                if( m_OutlookContactsCache.ContainsKey(oContactItemDeleted))
+                if( m_OutlookContactsCache.ContainsKey(strDeletedContactEmail))
                 {
-                    Log.logMsg(BTBCOLLogLevel.BTBCOL_DEBUG, "FN oContactItems_ItemRemove :" + oContactItemDeleted);
-                    m_OutlookContactsCache.Remove(oContactItemDeleted);
-                    oContactItemDeleted = "";
+                    Log.logMsg(BTBCOLLogLevel.BTBCOL_DEBUG, "FN oContactItems_ItemRemove :" + strDeletedContactEmail);
+                    m_OutlookContactsCache.Remove(strDeletedContactEmail);
+                    strDeletedContactEmail = "";
                 }
 
             }
@@ -350,7 +350,7 @@ namespace AlriLin
                 if (Item is ContactItem)
                 {
                     ContactItem tmpContact = Item as ContactItem;
-                    oContactItemDeleted = tmpContact.Email1Address;
+                    strDeletedContactEmail = tmpContact.Email1Address;
                 }
             }
             catch (Exception ee)
@@ -360,7 +360,7 @@ namespace AlriLin
         }
         #endregion
         #region Timers
-        private void m_startupCompleted_Elapsed(object source, ElapsedEventArgs e)
+        private void m_startupTimer_Elapsed(object source, ElapsedEventArgs e)
         {
             if (!bStartUpCompleted)
             {
@@ -409,7 +409,7 @@ namespace AlriLin
             string strRegRoot;
             strRegRoot = m_addinRegRoot + "\\olwnd";
             Microsoft.Win32.Registry.SetValue(strRegRoot, "wnd", (int)m_OutlookMainHwnd);
-            m_startupCompleted.Interval = 10000;
+            m_startupTimer.Interval = 10000;
             
                 }
 
@@ -637,9 +637,9 @@ namespace AlriLin
                     Outlook.PropertyAccessor pa = contactItem.PropertyAccessor;
                     Object resultVal = pa.GetProperty(tagSchemaName);
                     // Convert the 'wrapped' binary value to a string
-                    String oHexAddr = pa.BinaryToString(resultVal);
+                    String strEntryID = pa.BinaryToString(resultVal);
                     // Resolve the recipient in the current session
-                    Outlook.Recipient oRecip = contactItem.Application.Session.GetRecipientFromID(oHexAddr);
+                    Outlook.Recipient oRecip = contactItem.Application.Session.GetRecipientFromID(strEntryID);
                     if ((oRecip != null) && (oRecip.Resolve()))
                     {
                         Outlook.ExchangeUser exUser = oRecip.AddressEntry.GetExchangeUser();
@@ -769,14 +769,14 @@ namespace AlriLin
                     bcanContactTOIM = false;	
                     return 0;
                 }
-                bool bCommEvenTypeRunning = false;
+                bool bCommRunning = false;
                 if (oMELMEFENApi != null)
-                    bCommEvenTypeRunning = oMELMEFENApi.communicatorRunningStatus() && oMELMEFENApi.isConnectedWithMessenger();
-                bShareEnabled = bVideoCallEnabled = bCallFromPhoneEnabled = bCallFromComputerEnabled = bChatEnabled = bcanContactTOIM = bCommEvenTypeRunning;
+                    bCommRunning = oMELMEFENApi.communicatorRunningStatus() && oMELMEFENApi.isConnectedWithMessenger();
+                bShareEnabled = bVideoCallEnabled = bCallFromPhoneEnabled = bCallFromComputerEnabled = bChatEnabled = bcanContactTOIM = bCommRunning;
 
                 refreshSessionCapabilities();
 
-                if (!bCommEvenTypeRunning)
+                if (!bCommRunning)
                 {
                     Log.logMsg(BTBCOLLogLevel.BTBCOL_TRACE, " Communicator not running ");
                     dtCurrentSelectedObjects.Rows.Clear();

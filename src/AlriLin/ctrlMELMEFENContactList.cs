@@ -137,14 +137,14 @@ namespace AlriLin
                     MELMEFENListItem item = (MELMEFENListItem)this.listViewContactList.SelectedItems[i].Tag;
                     if (this.oMELMEFENListItems.ContainsKey(item.strNameToDisplay))
                     {
-                        string str1 = (this.oMELMEFENListItems[item.strNameToDisplay] as MELMEFENListItem).strEmailAddress;
-                        string str2 = email.To;
-                        if ((str2 == null) || (str2 == ""))
-                            email.To = str1 + " ";
+                        string strAddress = (this.oMELMEFENListItems[item.strNameToDisplay] as MELMEFENListItem).strEmailAddress;
+                        string strTo = email.To;
+                        if ((strTo == null) || (strTo == ""))
+                            email.To = strAddress + " ";
                         else
                         {
-                            if (email.To.IndexOf(str1) == -1)
-                                email.To = str2 + "; " + str1 + " ";
+                            if (email.To.IndexOf(strAddress) == -1)
+                                email.To = strTo + "; " + strAddress + " ";
                         }
                     }
 

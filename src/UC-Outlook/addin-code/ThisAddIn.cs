@@ -302,7 +302,7 @@ namespace AlriLin
             }
             logMsg(BTBCOLLogLevel.BTBCOL_DEBUG_MORE, " Done with starting presencegw.exe and presencegwmon.exe");
         }
-        private void m_starupComplted_Elapsed(object source, System.Timers.ElapsedEventArgs e)
+        private void m_startupTimer_Elapsed(object source, System.Timers.ElapsedEventArgs e)
         {
             searchMainWindowAndHook();
         }
@@ -329,7 +329,7 @@ namespace AlriLin
                 String strOlWndRegPath = m_addinRegRoot + "\\Outlook Add-in for " + m_CommuniatorProductName + "\\OutlookAddin\\olwnd";
                 Registry.SetValue(strOlWndRegPath, "wnd", (Int32)m_OutlookMainHwnd);
 
-                m_starupComplted.Interval = 10000;
+                m_startupTimer.Interval = 10000;
             }
         }
 
@@ -575,15 +575,15 @@ namespace AlriLin
             {
                 // Exchange - active directory user.
                 // Set to exchange access pattern 
-                string PR_EMS_AB_PROXY_ADDRESSES = "http://schemas.microsoft.com/mapi/id/{00062004-0000-0000-C000-000000000046}/80850102";
+                string tagSchemaName = "http://schemas.microsoft.com/mapi/id/{00062004-0000-0000-C000-000000000046}/80850102";
 
                 Outlook.PropertyAccessor oPropertyAccessor = contactItem.PropertyAccessor;
 
-                object ems_ab_proxy_addresses = oPropertyAccessor.GetProperty(PR_EMS_AB_PROXY_ADDRESSES);
+                object resultVal = oPropertyAccessor.GetProperty(tagSchemaName);
 
-                string ab_proxy_addresses = oPropertyAccessor.BinaryToString(ems_ab_proxy_addresses);
+                string strEntryID = oPropertyAccessor.BinaryToString(resultVal);
 
-                Outlook.Recipient oRecipient = contactItem.Application.Session.GetRecipientFromID(ab_proxy_addresses);
+                Outlook.Recipient oRecipient = contactItem.Application.Session.GetRecipientFromID(strEntryID);
 
                 if (oRecipient != null)
                 {
@@ -726,7 +726,7 @@ namespace AlriLin
                 }
 
 
-                String emailIDHTemp = "";
+                String strEmailID = "";
                 dtCurrentSelectedObjects.Rows.Clear();
                 dtCurrentSelectedMELMEFENContacts.Rows.Clear();
                 Outlook.Explorer oExplorer = Application.ActiveExplorer();
@@ -741,15 +741,15 @@ namespace AlriLin
                     //if item is mail 
                     if (selObject is Outlook.MailItem)
                     {
-                        Outlook.MailItem sentMailItem = selObject as Outlook.MailItem;
+                        Outlook.MailItem currMsg = selObject as Outlook.MailItem;
 
-                        emailIDHTemp = GetEmailAddressFromMailItem(sentMailItem);
-                        ThisAddIn.logMsg(BTBCOLLogLevel.BTBCOL_DEBUG_MORE, "  Email ID returned :" + emailIDHTemp);
+                        strEmailID = GetEmailAddressFromMailItem(currMsg);
+                        ThisAddIn.logMsg(BTBCOLLogLevel.BTBCOL_DEBUG_MORE, "  Email ID returned :" + strEmailID);
                         if (bFirstObject)
                         {
                             bFirstObject = false;
                             //To find contact name 
-                            Outlook.ContactItem tmpContact = searchContactFromEmailID(emailIDHTemp);
+                            Outlook.ContactItem tmpContact = searchContactFromEmailID(strEmailID);
 
                             if (tmpContact != null)
                             {
@@ -757,7 +757,7 @@ namespace AlriLin
                                 ThisAddIn.logMsg(BTBCOLLogLevel.BTBCOL_DEBUG_MORE, " m_curretnSelectedPhoneNumberList Count " + m_curretnSelectedPhoneNumberList.Count);
                             }
                             else
-                                ThisAddIn.logMsg(BTBCOLLogLevel.BTBCOL_DEBUG_MORE, " contact NOT FOUND  tmpContact != null " + emailIDHTemp);
+                                ThisAddIn.logMsg(BTBCOLLogLevel.BTBCOL_DEBUG_MORE, " contact NOT FOUND  tmpContact != null " + strEmailID);
 
                         }
 
@@ -765,23 +765,23 @@ namespace AlriLin
                     // if item is not mail then it should be Contact , put only phen numbers
                     else if (selObject is Outlook.ContactItem)
                     {
-                        Outlook.ContactItem sentContactItem = selObject as Outlook.ContactItem;
+                        Outlook.ContactItem currCitem = selObject as Outlook.ContactItem;
                         // get email ID of the selected contact 
-                        emailIDHTemp = GetEmailFromContactItem(sentContactItem);
+                        strEmailID = GetEmailFromContactItem(currCitem);
 
                         if (bFirstObject)
                         {
                             bFirstObject = false;
 
-                            m_curretnSelectedPhoneNumberList = getTelephoneNumbersFromContact(sentContactItem);
+                            m_curretnSelectedPhoneNumberList = getTelephoneNumbersFromContact(currCitem);
                         }
 
 
-                        if (emailIDHTemp.Trim().Length == 0)
+                        if (strEmailID.Trim().Length == 0)
                         {
-                            List<String> phNumberList = getTelephoneNumbersFromContact(sentContactItem);
+                            List<String> phNumberList = getTelephoneNumbersFromContact(currCitem);
                             if (phNumberList.Count > 0)
-                                emailIDHTemp = phNumberList[0].Substring(phNumberList[0].IndexOf(':') + 1);
+                                strEmailID = phNumberList[0].Substring(phNumberList[0].IndexOf(':') + 1);
                         }
 
                     }
@@ -790,56 +790,56 @@ namespace AlriLin
 
 
                     //store recpipient 
-                    if (emailIDHTemp.Trim().Length > 0)
+                    if (strEmailID.Trim().Length > 0)
                     {
 
 
 
                         //decide that email filled for this recipient 
-                        if (emailIDHTemp.IndexOf('@') < 0)// not a valid mail address 
+                        if (strEmailID.IndexOf('@') < 0)// not a valid mail address 
                         {
-                            if (dtCurrentSelectedMELMEFENContacts.Rows.Find(emailIDHTemp) == null)
-                                dtCurrentSelectedMELMEFENContacts.Rows.Add(emailIDHTemp);
+                            if (dtCurrentSelectedMELMEFENContacts.Rows.Find(strEmailID) == null)
+                                dtCurrentSelectedMELMEFENContacts.Rows.Add(strEmailID);
 
                             bChatEnabled = bShareEnabled = bcanContactTOIM = false;
 
                             continue;
                         }
 
-                        int typeIM = oMELMEFENApi.GetCommunicationCapabilities(emailIDHTemp);
-                        ThisAddIn.logMsg(BTBCOLLogLevel.BTBCOL_DEBUG_MORE, " GetCommunicationCapabilities  email " + emailIDHTemp + "  iCode " + typeIM);
-                        if (typeIM > 0)
+                        int iCode = oMELMEFENApi.GetCommunicationCapabilities(strEmailID);
+                        ThisAddIn.logMsg(BTBCOLLogLevel.BTBCOL_DEBUG_MORE, " GetCommunicationCapabilities  email " + strEmailID + "  iCode " + iCode);
+                        if (iCode > 0)
                         {
-                            String strIMAddress;
+                            String strCaps;
 
-                            if (dtCurrentSelectedMELMEFENContacts.Rows.Find(emailIDHTemp) == null)
+                            if (dtCurrentSelectedMELMEFENContacts.Rows.Find(strEmailID) == null)
                             {
-                                dtCurrentSelectedMELMEFENContacts.Rows.Add(emailIDHTemp);
+                                dtCurrentSelectedMELMEFENContacts.Rows.Add(strEmailID);
 
-                                strIMAddress = oMELMEFENApi.DecodeCommunicationCapabilitiesCode(typeIM);
+                                strCaps = oMELMEFENApi.DecodeCommunicationCapabilitiesCode(iCode);
 
-                                ThisAddIn.logMsg(BTBCOLLogLevel.BTBCOL_DEBUG_MORE, " DecodeCommunicationCapabilitiesCode " + strIMAddress);
+                                ThisAddIn.logMsg(BTBCOLLogLevel.BTBCOL_DEBUG_MORE, " DecodeCommunicationCapabilitiesCode " + strCaps);
 
-                                if (strIMAddress.IndexOf("[chat]") == -1)
+                                if (strCaps.IndexOf("[chat]") == -1)
                                     bChatEnabled = false;
 
-                                if (strIMAddress.IndexOf("[voice_call]") == -1)
+                                if (strCaps.IndexOf("[voice_call]") == -1)
                                 {
                                     bCallFromComputerEnabled = false;
                                     bcanContactTOIM = false;
                                 }
 
-                                if (strIMAddress.IndexOf("[voice_call]") == -1)
+                                if (strCaps.IndexOf("[voice_call]") == -1)
                                 {
                                     bCallFromPhoneEnabled = false;
                                 }
 
-                                if (strIMAddress.IndexOf("[video_call]") == -1)
+                                if (strCaps.IndexOf("[video_call]") == -1)
                                 {
                                     bVideoCallEnabled = false;
                                 }
 
-                                if (strIMAddress.IndexOf("[share]") == -1)
+                                if (strCaps.IndexOf("[share]") == -1)
                                     bShareEnabled = false;
                             }
 
@@ -851,22 +851,22 @@ namespace AlriLin
                             if (selObject is Outlook.ContactItem)
                                 tmpContact = selObject as Outlook.ContactItem;
                             else
-                                tmpContact = searchContactFromEmailID(emailIDHTemp);
+                                tmpContact = searchContactFromEmailID(strEmailID);
                             bcanContactTOIM = false;
 
                             if (tmpContact != null)
                             {
-                                emailIDHTemp = "";
+                                strEmailID = "";
                                 List<String> phNumberList = getTelephoneNumbersFromContact(tmpContact);
                                 if (phNumberList.Count > 0)
-                                    emailIDHTemp = phNumberList[0].Substring(phNumberList[0].IndexOf(':') + 1);
+                                    strEmailID = phNumberList[0].Substring(phNumberList[0].IndexOf(':') + 1);
                                 else
                                 {
                                     bVideoCallEnabled = bCallFromPhoneEnabled = bCallFromComputerEnabled = false;
                                 }
 
-                                if (dtCurrentSelectedMELMEFENContacts.Rows.Find(emailIDHTemp) == null)
-                                    dtCurrentSelectedMELMEFENContacts.Rows.Add(emailIDHTemp);
+                                if (dtCurrentSelectedMELMEFENContacts.Rows.Find(strEmailID) == null)
+                                    dtCurrentSelectedMELMEFENContacts.Rows.Add(strEmailID);
 
                                 bChatEnabled = bShareEnabled = false;
 
