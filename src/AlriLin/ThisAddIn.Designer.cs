@@ -81,7 +81,7 @@ namespace AlriLin
             {
                 if ((_ThisRibbonCollection == null))
                 {
-                    _ThisRibbonCollection = new ThisRibbonCollection(((Microsoft.Office.Tools.Factory)_factory).GetRibbonFactory());
+                    _ThisRibbonCollection = new ThisRibbonCollection(_factory.GetRibbonFactory());
                 }
                 return _ThisRibbonCollection;
             }

@@ -404,7 +404,7 @@ namespace AlriLin
                  return;
                  
             messageHandler.AssignHandle(m_OutlookMainHwnd);
-            Log.logMsg(BTBCOLLogLevel.BTBCOL_INFO, "searchMainWindowAndHook Found " + strOutLookWindowName + "  | Handle " +(IntPtr)m_OutlookMainHwnd);
+            Log.logMsg(BTBCOLLogLevel.BTBCOL_INFO, "searchMainWindowAndHook Found " + strOutLookWindowName + "  | Handle " + m_OutlookMainHwnd);
 
             string strRegRoot;
             strRegRoot = m_addinRegRoot + "\\olwnd";
@@ -611,7 +611,7 @@ namespace AlriLin
                     if (contactItem.CarTelephoneNumber.Length > 5)
                         phoneNumbers.Add( AlriLin.Properties.Resources.menuCar + ": " + contactItem.CarTelephoneNumber);
                 }
-                Log.logMsg(BTBCOLLogLevel.BTBCOL_TRACE, "getTelephoneNumbersFromContact Phone number list count:  " +phoneNumbers.Count());
+                Log.logMsg(BTBCOLLogLevel.BTBCOL_TRACE, "getTelephoneNumbersFromContact Phone number list count:  " +phoneNumbers.Count);
             }
             catch (Exception ee)
             {
@@ -679,7 +679,6 @@ namespace AlriLin
     
         public int CollectSelection(Selection oSelection)
         {
-            Outlook.Explorer oExplorer = Application.ActiveExplorer();
             Outlook.MAPIFolder CurrentFolder = Application.ActiveExplorer().CurrentFolder;
             Outlook.MAPIFolder contactsFolder = Application.ActiveExplorer().Session.GetDefaultFolder(Outlook.OlDefaultFolders.olFolderContacts);
             Outlook.MAPIFolder inboxFolder = Application.ActiveExplorer().Session.GetDefaultFolder(Outlook.OlDefaultFolders.olFolderInbox);
@@ -793,7 +792,6 @@ namespace AlriLin
 
                 dtCurrentSelectedObjects.Rows.Clear();
                 dtCurrentSelectedMELMEFENContacts.Rows.Clear();
-                Outlook.Explorer currentExplorer = Application.ActiveExplorer();
                 m_curretnSelectedPhoneNumberList.Clear();
                 bool isFirst = true;
                 foreach (Object selObj in oSelection)
@@ -948,8 +946,6 @@ namespace AlriLin
             Log.logMsg(BTBCOLLogLevel.BTBCOL_TRACE, "FN searchContactFromEmailID " + emailId);
             try
             {
-                String strContactID = String.Empty;
-
                 Outlook.MAPIFolder oContactFolder = Globals.ThisAddIn.Application.ActiveExplorer().Session.GetDefaultFolder(Microsoft.Office.Interop.Outlook.OlDefaultFolders.olFolderContacts);
                 if (m_OutlookContactsCache.Count == 0)
                 {
@@ -1275,9 +1271,9 @@ namespace AlriLin
             {
                 return;
             }
-            if (((Microsoft.Office.Tools.ICachedDataProvider)(this.DataHost)).IsCacheInitialized)
+            if (this.DataHost.IsCacheInitialized)
             {
-                ((Microsoft.Office.Tools.ICachedDataProvider)(this.DataHost)).FillCachedData(this);
+                this.DataHost.FillCachedData(this);
             }
         }
 
@@ -1299,21 +1295,21 @@ namespace AlriLin
         [System.Diagnostics.DebuggerNonUserCode()]
         private void StartCaching(string MemberName)
         {
-            ((Microsoft.Office.Tools.ICachedDataProvider)(this.DataHost)).StartCaching(this, MemberName);
+            this.DataHost.StartCaching(this, MemberName);
         }
 
         [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Advanced)]
         [System.Diagnostics.DebuggerNonUserCode()]
         private void StopCaching(string MemberName)
         {
-            ((Microsoft.Office.Tools.ICachedDataProvider)(this.DataHost)).StopCaching(this, MemberName);
+            this.DataHost.StopCaching(this, MemberName);
         }
 
         [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Advanced)]
         [System.Diagnostics.DebuggerNonUserCode()]
         private bool IsCached(string MemberName)
         {
-            return ((Microsoft.Office.Tools.ICachedDataProvider)(this.DataHost)).IsCached(this, MemberName);
+            return this.DataHost.IsCached(this, MemberName);
         }
 
         [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
@@ -1339,7 +1335,7 @@ namespace AlriLin
         [System.Diagnostics.DebuggerNonUserCode()]
         private void InitializeControls()
         {
-            this.CustomTaskPanes = ((Microsoft.Office.Tools.CustomTaskPaneCollection)(Globals.Factory.CreateCustomTaskPaneCollection(null, null, "CustomTaskPanes", "CustomTaskPanes", this)));
+            this.CustomTaskPanes = Globals.Factory.CreateCustomTaskPaneCollection(null, null, "CustomTaskPanes", "CustomTaskPanes", this);
         }
 
         [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
@@ -1353,7 +1349,7 @@ namespace AlriLin
         [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Advanced)]
         private bool NeedsFill(string MemberName)
         {
-            return ((Microsoft.Office.Tools.ICachedDataProvider)(this.DataHost)).NeedsFill(this, MemberName);
+            return this.DataHost.NeedsFill(this, MemberName);
         }
 
         [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]

@@ -552,7 +552,7 @@ namespace AlriLin
                         phoneNumList.Add(AlriLin.Properties.Resources.menuCar + ": " + contactItem.CarTelephoneNumber);
                 }
 
-                ThisAddIn.logMsg(BTBCOLLogLevel.BTBCOL_DEBUG_MORE, "getTelephoneNumbersFromContact Phone number list count:  " + phoneNumList.Count());
+                ThisAddIn.logMsg(BTBCOLLogLevel.BTBCOL_DEBUG_MORE, "getTelephoneNumbersFromContact Phone number list count:  " + phoneNumList.Count);
             }
             catch (System.Exception esp)
             {
@@ -647,8 +647,6 @@ namespace AlriLin
         /// </summary>
         public int CollectSelection(Outlook.Selection oSelection)
         {
-            Outlook.Explorer currExplorer = Application.ActiveExplorer();
-
             Outlook.MAPIFolder CurrentFolder = Application.ActiveExplorer().CurrentFolder;
             Outlook.MAPIFolder ContactsFolder = Application.ActiveExplorer().Session.GetDefaultFolder(Outlook.OlDefaultFolders.olFolderContacts);
             Outlook.MAPIFolder InboxFolder = Application.ActiveExplorer().Session.GetDefaultFolder(Outlook.OlDefaultFolders.olFolderInbox);
@@ -729,7 +727,6 @@ namespace AlriLin
                 String strEmailID = "";
                 dtCurrentSelectedObjects.Rows.Clear();
                 dtCurrentSelectedMELMEFENContacts.Rows.Clear();
-                Outlook.Explorer oExplorer = Application.ActiveExplorer();
 
                 m_curretnSelectedPhoneNumberList.Clear();
                 Boolean bFirstObject = true;
@@ -923,7 +920,6 @@ namespace AlriLin
             ThisAddIn.logMsg(BTBCOLLogLevel.BTBCOL_DEBUG_MORE, "FN searchContactFromEmailID " + emailId);
             try
             {
-                string name = string.Empty;
                 Outlook.MAPIFolder oContactsFolder = Globals.ThisAddIn.Application.ActiveExplorer().Session.GetDefaultFolder(Outlook.OlDefaultFolders.olFolderContacts);
 
                 foreach (Object oFolderItem in oContactsFolder.Items)
@@ -1162,7 +1158,7 @@ namespace AlriLin
                     }
                 }
                 base.WndProc(ref m);
-                if (m.Msg == 0x82) // WM_NCDESTROY
+                if (m.Msg == WM_NCDESTROY)
                     ReleaseHandle();
             }
 
